@@ -290,7 +290,7 @@ float zNear, float zFar)
             this.Close();
         }
 
-        private void cleanUp(object sender, System.ComponentModel.CancelEventArgs e)
+        private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             cleanUP();
         }
@@ -321,7 +321,7 @@ float zNear, float zFar)
             this.Name = "Form1";
             this.Text = "Form1";
             this.Click += new System.EventHandler(this.Form1_Click);
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.cleanUp);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1_Closing);
             this.ResumeLayout(false);
 
         }
