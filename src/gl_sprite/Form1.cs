@@ -146,8 +146,7 @@ namespace gl_sprite
 
         public void drawText(string message)
         {
-            GlyphRun _GLtext = new GlyphRun(_fontGL, message);
-            _GLtext.Draw();
+            new GlyphRun(_fontGL, message).Draw();
 
 
         }
