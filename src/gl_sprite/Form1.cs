@@ -163,9 +163,9 @@ namespace gl_sprite
 
             for (int i = 0; i < _Lvlocka.Count; i++)
             {
-                vlocka _tvlocka = _Lvlocka[i];
-                _tvlocka._x += _rn.Next(-5, 6);
-                _tvlocka._y += _rn.Next(-5, 6);
+                vlocka tvlocka = _Lvlocka[i];
+                tvlocka._x += _rn.Next(-5, 6);
+                tvlocka._y += _rn.Next(-5, 6);
 
 
                 float[] vertices = new float[8] {
@@ -180,12 +180,12 @@ namespace gl_sprite
 						1, 1 };
 
                 gl.PushMatrix();
-                gl.Translatef(_tvlocka._x, _tvlocka._y, 0);
+                gl.Translatef(tvlocka._x, tvlocka._y, 0);
 
-                fixed (float* vall = &vertices[0], texx = &texcoords[0])
+                fixed (float* vertex = &vertices[0], texcoord = &texcoords[0])
                 {
-                    gl.VertexPointer(2, gl.FLOAT, 0, new IntPtr(vall));
-                    gl.TexCoordPointer(2, gl.FLOAT, 0, new IntPtr(texx));
+                    gl.VertexPointer(2, gl.FLOAT, 0, new IntPtr(vertex));
+                    gl.TexCoordPointer(2, gl.FLOAT, 0, new IntPtr(texcoord));
                     gl.DrawArrays(gl.TRIANGLE_STRIP, 0, 4);
                 }
                 gl.PopMatrix();
